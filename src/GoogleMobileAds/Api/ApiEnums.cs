@@ -1,0 +1,28 @@
+namespace GoogleMobileAds.Api
+{
+    public enum AdPosition
+    {
+        Top = 0,
+        Bottom = 1,
+        TopLeft = 2,
+        TopRight = 3,
+        BottomLeft = 4,
+        BottomRight = 5,
+        Center = 6,
+    }
+
+    /// <summary>
+    /// Unknown is 0, so an unset Gender defaults to it.
+    /// </summary>
+    public enum Gender
+    {
+        Unknown = 0,
+        Male = 1,
+        Female = 2,
+    }
+
+    public enum NativeAdType
+    {
+        CustomTemplate = 0,
+    }
+}
