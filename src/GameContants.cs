@@ -4,17 +4,28 @@ public static class GameContants
 {
 	public static bool isPrefInitialized = false;
 
-	public enum GameStates
+	public enum GameState
 	{
 		Pause,
-		GamePlay
+		GamePlay,
+		Play = GamePlay
 	}
 	
-	public enum SceneNames
+	public enum Scenes
 	{
 		MainMenu,
 		GamePlay,
-		Loading
+		Loading,
+		Home = MainMenu,
+		LoadingScreen = Loading
+	}
+
+	// Same ids as MainMenus.ChangeVehicleControls: 0 steering wheel, 1 accelerometer, 2 buttons.
+	public enum VehicleControls
+	{
+		Steering,
+		Accelerometer,
+		TouchSteer
 	}
 	
 	/// <summary>
@@ -31,8 +42,8 @@ public static class GameContants
 	//Initial Values For These
 	public static  int currentLevel = 0;
 	public static  int currentVehicle = 0;
-	public static  int currentScene = (int)SceneNames.MainMenu;
-	public static  int currentGameState = (int)GameStates.GamePlay;
+	public static  int currentScene = (int)Scenes.MainMenu;
+	public static  int currentGameState = (int)GameState.GamePlay;
 	public static  int coinsInHand = 0;
     public static int vehicleControls = 0;
 	
