@@ -61,7 +61,7 @@ public static class GameContants
     public const string RateUS = "market://details?id=com.example.busdriver";
     public const string PrivacyPolicy = "http://gamestudio.example/privacy-policy";
    
-	public  static string[] objectivesText = {"Obj 01","Obj 02","Obj 03","Obj 04","Obj 05"};
+	public  static string[] objectivesText = {"Obj 01","Obj 02","Obj 03","Obj 04","Obj 05","Obj 06","Obj 07","Obj 08","Obj 09","Obj 10"};
 
 	/// <summary>
 	/// Display strings with thousands separators, one per vehicle.

@@ -81,42 +81,38 @@ public class HUD : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Every show method ignores its delay argument and passes zero, so the dialog appears on the
-    /// next frame.
-    /// </summary>
     public void showLevelObjectiveDialogWithDelay(float delay)
     {
         
         GameContants.currentGameState = (int)GameContants.GameState.Pause;
-        StartCoroutine(showDialogWithDelay(0.0f, Dialogs.Objective));
+        StartCoroutine(showDialogWithDelay(delay, Dialogs.Objective));
     }
 
     public void showLevelPausedDialogWithDelay(float delay)
     {
         SoundManager.Instance.PlaySound(0);
         GameContants.currentGameState = (int)GameContants.GameState.Pause;
-        StartCoroutine(showDialogWithDelay(0.0f, Dialogs.Paused));
+        StartCoroutine(showDialogWithDelay(delay, Dialogs.Paused));
     }
 
     public void showLevelFailedDialogWithDelay(float delay)
     {
-        
+        SoundManager.Instance.PlaySound(1);
         GameContants.currentGameState = (int)GameContants.GameState.Pause;
-        StartCoroutine(showDialogWithDelay(0.0f, Dialogs.Failed));
+        StartCoroutine(showDialogWithDelay(delay, Dialogs.Failed));
     }
 
     public void showLevelCompleteDialogWithDelay(float delay)
     {
-        
+        SoundManager.Instance.PlaySound(2);
         GameContants.currentGameState = (int)GameContants.GameState.Pause;
-        StartCoroutine(showDialogWithDelay(0.0f, Dialogs.Complete));
+        StartCoroutine(showDialogWithDelay(delay, Dialogs.Complete));
     }
 
     public void showLevelRateUsDialogWithDelay(float delay)
     {
         GameContants.currentGameState = (int)GameContants.GameState.Pause;
-        StartCoroutine(showDialogWithDelay(0.0f, Dialogs.RateUs));
+        StartCoroutine(showDialogWithDelay(delay, Dialogs.RateUs));
     }
 
     /// <summary>
@@ -281,7 +277,7 @@ public class HUD : MonoBehaviour
     {
         SoundManager.Instance.PlaySound(0);
         CloseCurrentDialog(currentDialog);
-        Application.OpenURL("market://details?id=YOUR_APP_ID");
+        Application.OpenURL(GameContants.RateUS);
     }
 
     public void FilledParkingSprite(float val,float maxVal)

@@ -134,9 +134,10 @@ public class MainMenus : MonoBehaviour {
             if (priceOfVehicle <= GameContants.coinsInHand)
             {
                 GameContants.coinsInHand = GameContants.coinsInHand - priceOfVehicle;
-                // Only the coin total is written to PlayerPrefs here. The unlocked flag is set in
-                // memory only, so it lasts until the app restarts unless it is saved elsewhere.
+                // The coin total and the unlocked flag are saved together, the flag under the key
+                // that Start reads, so the purchase lasts after the app restarts.
                 PlayerPrefs.SetInt("" + GameContants.PlayPrefNames.COINS_IN_HAND, GameContants.coinsInHand);
+                PlayerPrefs.SetInt("" + GameContants.PlayPrefNames.UNLOCK_VEHICLE + GameContants.currentVehicle, 1);
                 PlayerPrefs.Save();
                 GameContants.UnlockedVehiclesStatus[GameContants.currentVehicle] = true;
                 // After a purchase this label shows the remaining coins, not the price, just
@@ -152,18 +153,18 @@ public class MainMenus : MonoBehaviour {
     public void MoreGames()
     {
         SoundManager.Instance.PlaySound(0);
-        Application.OpenURL("https://play.google.com/store/apps/developer?id=Example+Studio");
+        Application.OpenURL(GameContants.MoreGames);
     }
 
     public void RateUs()
     {
         SoundManager.Instance.PlaySound(0);
-        Application.OpenURL("market://details?id=YOUR_APP_PACKAGE_ID");
+        Application.OpenURL(GameContants.RateUS);
     }
     public void PrivacyPolicy()
     {
         SoundManager.Instance.PlaySound(0);
-        Application.OpenURL("http://studio.example/privacy-policy");
+        Application.OpenURL(GameContants.PrivacyPolicy);
     }
 
     public void ExistGame()
@@ -251,14 +252,14 @@ public class MainMenus : MonoBehaviour {
     public void MusicOnOffBTN(bool isToggleRequrired){
         SoundManager.Instance.PlaySound(0);
         // When no toggle is asked for, -1 skips the toggle and the icon is only refreshed from the
-        // current state. Sprite index 0 means on and 1 means off.
+        // current state. Sprite index 1 means on and 0 means off, as the toggle returns.
         int musicStatus = (isToggleRequrired)? SoundManager.Instance.ToggleMusicVolum():-1;
         if (musicStatus >= 0)
         {
             musicBTN.GetComponent<Image>().sprite = musicOfOnSprites[musicStatus];
         }
         else {
-            musicBTN.GetComponent<Image>().sprite = musicOfOnSprites[(SoundManager.Instance.isMusicOnOff()) ? 0 : 1];
+            musicBTN.GetComponent<Image>().sprite = musicOfOnSprites[(SoundManager.Instance.isMusicOnOff()) ? 1 : 0];
         }
     }
 
@@ -272,7 +273,7 @@ public class MainMenus : MonoBehaviour {
         }
         else
         {
-            soundBTN.GetComponent<Image>().sprite = soundOfOnSprites[(SoundManager.Instance.isSoundOnOff()) ? 0 : 1];
+            soundBTN.GetComponent<Image>().sprite = soundOfOnSprites[(SoundManager.Instance.isSoundOnOff()) ? 1 : 0];
         }
     }
 
