@@ -197,22 +197,16 @@ public static class Scenes
         return passenger;
     }
 
-    static GameObject Make(string name, GameObject parent = null, Vector3 at = default, bool active = true)
+    static GameObject Make(string name, GameObject parent = null, Vector3 at = default, bool active = true, bool ui = false)
     {
-        var g = new GameObject(name);
+        var g = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
         if (parent != null) g.transform.parent = parent.transform;
         g.transform.localPosition = at;
         g.SetActive(active);
         return g;
     }
 
-    static GameObject Ui(string name, GameObject parent, bool active = true)
-    {
-        var g = new GameObject(name, typeof(RectTransform));
-        if (parent != null) g.transform.parent = parent.transform;
-        g.SetActive(active);
-        return g;
-    }
+    static GameObject Ui(string name, GameObject parent, bool active = true) => Make(name, parent, default, active, true);
 
     static GameObject Dialog(string name, HUD hud)
     {
