@@ -51,6 +51,8 @@ public class AdsManager : MonoBehaviour
     }
     private void requestAdmobInterstitial()
     {
+        if (interstitial != null)
+            interstitial.Destroy();
         interstitial = new InterstitialAd(adUnitIdInterstitial);
         var request = new AdRequest.Builder().Build();
         interstitial.LoadAd(request);
@@ -63,7 +65,7 @@ public class AdsManager : MonoBehaviour
         {
             showInterstitialAdsInCounter();
         }
-        // Always loads a fresh interstitial, whether or not one was shown.
+        // Always loads a fresh interstitial, whether or not one was shown; the old one is destroyed.
         requestAdmobInterstitial();
     }
     public void showAdmobBannerView()

@@ -74,9 +74,10 @@ public class HUD : MonoBehaviour
 
         if (currentVehicle == null)
         {
-            // Throws if no object is tagged "Player", and retries every frame while currentVehicle
-            // stays null.
-            currentVehicle = GameObject.FindGameObjectWithTag("Player").GetComponent<RCC_CarControllerV3>();
+            // Retries every frame while no object is tagged "Player".
+            GameObject player = GameObject.FindGameObjectWithTag("Player");
+            if (player == null) return;
+            currentVehicle = player.GetComponent<RCC_CarControllerV3>();
             parkingCam = currentVehicle.GetComponent<VehicleController>().parkingCamera;
         }
     }

@@ -71,8 +71,7 @@ public class MyVehicleTrafficController : MonoBehaviour {
     void LateUpdate() {
         foreach (Transform traffic in this.transform)
         {
-            // Vector3.one moves along all three local axes at once, including up.
-            traffic.Translate(Vector3.one * 0.5f * Time.deltaTime);
+            traffic.Translate(Vector3.forward * 0.5f * Time.deltaTime);
         }
     }
 }

@@ -88,9 +88,8 @@ public class ParkingController : MonoBehaviour
     {
         if (isVehicleStayInParking && other.tag=="Vehicle")
         {
-            // This runs once per Vehicle collider per physics step. With 4 colliders inside, the
-            // timer runs about 4 times faster than real time.
-            currentStayTime += Time.deltaTime;
+            // This runs once per Vehicle collider per physics step, so each adds its share of the step.
+            currentStayTime += Time.deltaTime / triggerCounter;
             if (mHUD != null)
             {
                 mHUD.FilledParkingSprite(currentStayTime, timeRequiredForParkingStay);

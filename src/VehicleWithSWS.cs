@@ -88,10 +88,10 @@ public class VehicleWithSWS : MonoBehaviour {
 
     void OnTriggerStay(Collider collider) { 
 
-		if(!isVehicleStopped || (collider.tag != "Vehicle" && collider.tag != "VehicleTraffic")) {
+		if(!isVehicleStopped && (collider.tag != "Vehicle" && collider.tag != "VehicleTraffic")) {
 			isVehicleStopped = false;
-			breakLights [0].enabled = true;
-			breakLights [1].enabled = true;
+			breakLights [0].enabled = false;
+			breakLights [1].enabled = false;
             StartCoroutine(VehicleStartAgain());
 		} else if ( isVehicleStopped &&  collider.tag ==  "VehicleTraffic" ) { 
 

@@ -30,11 +30,12 @@ namespace GoogleMobileAds.Api
     {
         public AdRequest request;
         /// <summary>Whether an ad has loaded: only a test's own call sets it.</summary>
-        public bool loaded;
+        public bool loaded, destroyed;
         public InterstitialAd(string adUnitId) { }
         public void LoadAd(AdRequest request) => this.request = request;
         public bool IsLoaded() => loaded;
         public void Show() { loaded = false; Console.WriteLine("AdMob shows an interstitial"); }
+        public void Destroy() => destroyed = true;
     }
 
     public class AdFailedToLoadEventArgs : EventArgs { }

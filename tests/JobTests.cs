@@ -268,7 +268,7 @@ public class JobTests : IDisposable
         Do("wait 0.2");
         Assert.True(fill.fillAmount > early);
 
-        Do("wait 0.6");
+        Do("wait 4.4");
         var bus = Host.Find("Player");
         var stop = Host.Find("Stop1");
         var doors = bus.GetComponent<VehicleController>().doors;
@@ -318,7 +318,7 @@ public class JobTests : IDisposable
     public void LevelEndRewardsTheFirstClearAndGoesOnThroughTheLoadingScreen()
     {
         Drive();
-        Do("click StartVehicleEngine", "enter Stop1 Player", "wait 15", "enter Stop2 Player", "wait 1.5");
+        Do("click StartVehicleEngine", "enter Stop1 Player", "wait 20", "enter Stop2 Player", "wait 5.5");
         var door = Host.Find("Player").GetComponent<VehicleController>().doors[0].GetComponent<Animator>();
         while (door.runtimeAnimatorController.name.EndsWith("open")) Do("wait 0.1");
         Do("wait 0");
@@ -401,6 +401,7 @@ public class JobTests : IDisposable
         Assert.Equal(15, car.GetComponent<splineMove>().speed);
         Assert.InRange(car.position.z, 0.1f, 5);
         Assert.InRange(Host.Find("Car2").transform.position.z, 100.1f, 105);
+        Do("enter Car1 Water", "wait 0.1");
         Assert.False(lights[0].enabled);
 
         Do("click StartVehicleEngine", "enter Car1 Player", "wait 0.1");
@@ -438,7 +439,10 @@ public class JobTests : IDisposable
         Assert.InRange(car.position.y, -100, -99.9f);
 
         var before = far.position;
+        var parked = car.position;
         Do("wait 1");
+        Assert.Equal(0.5f, Vector3.Distance(parked, car.position), 1);
+        Assert.Equal(parked.y, car.position.y);
         var walked = far.position - before;
         Assert.Equal(75, Math.Atan2(walked.x, walked.z) * 180 / Math.PI, 1);
         Assert.Equal(5, near.position.x);
@@ -454,9 +458,11 @@ public class JobTests : IDisposable
         Assert.Contains("Chartboost", output);
         Assert.DoesNotContain("shows", output);
 
-        ads.interstitial.loaded = true;
+        var shown = ads.interstitial;
+        shown.loaded = true;
         output = Do("click showInterstitialAdsInCounter");
         Assert.Contains("AdMob shows an interstitial", output);
+        Assert.True(shown.destroyed);
         Assert.DoesNotContain("Chartboost", output);
         Assert.Contains("Chartboost", Do("click showInterstitialAdsInCounter"));
 
