@@ -89,7 +89,6 @@ public class VehicleWithSWS : MonoBehaviour {
     void OnTriggerStay(Collider collider) { 
 
 		if(!isVehicleStopped && (collider.tag != "Vehicle" && collider.tag != "VehicleTraffic")) {
-			isVehicleStopped = false;
 			breakLights [0].enabled = false;
 			breakLights [1].enabled = false;
             StartCoroutine(VehicleStartAgain());
