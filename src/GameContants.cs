@@ -7,17 +7,14 @@ public static class GameContants
 	public enum GameState
 	{
 		Pause,
-		GamePlay,
-		Play = GamePlay
+		GamePlay
 	}
 	
 	public enum Scenes
 	{
 		MainMenu,
 		GamePlay,
-		Loading,
-		Home = MainMenu,
-		LoadingScreen = Loading
+		Loading
 	}
 
 	// Same ids as MainMenus.ChangeVehicleControls: 0 steering wheel, 1 accelerometer, 2 buttons.

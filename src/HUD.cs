@@ -223,7 +223,7 @@ public class HUD : MonoBehaviour
     public void gameResumed()
     {
         SoundManager.Instance.PlaySound(0);
-        GameContants.currentGameState = (int)GameContants.GameState.Play;
+        GameContants.currentGameState = (int)GameContants.GameState.GamePlay;
         levelPausedDialog.SetActive(false);
         levelFailedDialog.SetActive(false);
         levelObjectiveDialog.SetActive(false);
@@ -239,7 +239,7 @@ public class HUD : MonoBehaviour
         // Every scene change goes through the loading screen, which loads
         // GameContants.currentScene; a restart leaves currentScene unchanged, so the same level
         // reloads.
-        SceneManager.LoadScene((int)GameContants.Scenes.LoadingScreen);
+        SceneManager.LoadScene((int)GameContants.Scenes.Loading);
     }
 
     public void showHomeScreen()
@@ -247,8 +247,8 @@ public class HUD : MonoBehaviour
         AdsManager.Instance.showChartBoostInterstitial();
         SoundManager.Instance.PlaySound(0);
 
-        GameContants.currentScene = (int)GameContants.Scenes.Home;
-        SceneManager.LoadScene((int)GameContants.Scenes.LoadingScreen);
+        GameContants.currentScene = (int)GameContants.Scenes.MainMenu;
+        SceneManager.LoadScene((int)GameContants.Scenes.Loading);
     }
 
     public void showNextLevel()
@@ -261,10 +261,10 @@ public class HUD : MonoBehaviour
         }
         else
         {
-            GameContants.currentScene = (int)GameContants.Scenes.Home;
+            GameContants.currentScene = (int)GameContants.Scenes.MainMenu;
         }
 
-        SceneManager.LoadScene((int)GameContants.Scenes.LoadingScreen);
+        SceneManager.LoadScene((int)GameContants.Scenes.Loading);
     }
     
     public void CloseCurrentDialog(GameObject currentDialog)
