@@ -17,7 +17,7 @@ public static class GameContants
 		Loading
 	}
 
-	// Same ids as MainMenus.ChangeVehicleControls: 0 steering wheel, 1 accelerometer, 2 buttons.
+	// The steering modes: 0 steering wheel, 1 accelerometer, 2 buttons.
 	public enum VehicleControls
 	{
 		Steering,

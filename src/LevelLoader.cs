@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 public class LevelLoader : MonoBehaviour
 {
 
-    public Transform[] levelsArray = new Transform[10];
+    public Transform[] levelsArray = new Transform[GameContants.Total_Levels];
     public Transform[] currentVehicle;
     public Transform vehiclePositions;
     public MyTrafficController mTrafficController;

@@ -28,12 +28,12 @@ public class MainMenus : MonoBehaviour {
             // Starts at 1, so entry 0 is never read from prefs and keeps whatever default
             // UnlockedVehiclesStatus holds. Only entries 1 to 4 come from saved keys such as
             // UNLOCK_VEHICLE1.
-            for(int i= 1; i < 5; i++){
+            for(int i= 1; i < GameContants.Total_Vehicles; i++){
                 GameContants.UnlockedVehiclesStatus[i] = (PlayerPrefs.GetInt("" + GameContants.PlayPrefNames.UNLOCK_VEHICLE+i, 0) == 0 ? false : true);
             }
             Debug.Log("CL:"+GameContants.UnlockedLevel);
             // A player with no saved coins starts with 1000.
-            GameContants.coinsInHand = PlayerPrefs.GetInt("" + GameContants.PlayPrefNames.COINS_IN_HAND, 1000);
+            GameContants.coinsInHand = PlayerPrefs.GetInt("" + GameContants.PlayPrefNames.COINS_IN_HAND, GameContants.Default_Coins_In_Hand);
             cointInHandTxt.text = "" + GameContants.coinsInHand;
             PlayerPrefs.Save();
         }
@@ -67,7 +67,7 @@ public class MainMenus : MonoBehaviour {
         SoundManager.Instance.PlaySound(0);
         // Levels cycle through 0 to 9. Stepping forward from 9 wraps to 0, and the sprite arrays
         // need 10 entries.
-        if (GameContants.currentLevel + 1 < 10) { 
+        if (GameContants.currentLevel + 1 < GameContants.Total_Levels) { 
             GameContants.currentLevel++;
         }else  {
                 GameContants.currentLevel=0;
@@ -123,8 +123,8 @@ public class MainMenus : MonoBehaviour {
         {
             // currentScene is set before the load so the next scene can read it. Scene build index
             // 2 is always loaded here, whichever level was picked.
-            GameContants.currentScene = 1;
-            SceneManager.LoadScene(2);
+            GameContants.currentScene = (int)GameContants.Scenes.GamePlay;
+            SceneManager.LoadScene((int)GameContants.Scenes.Loading);
         }
         else {
             // Prices are kept as strings with thousands separators. For example, "2,500" becomes
@@ -286,14 +286,14 @@ public class MainMenus : MonoBehaviour {
         SoundManager.Instance.PlaySound(0);
         GameContants.vehicleControls = controlID;
         switch (controlID) {
-            case 0:
+            case (int)GameContants.VehicleControls.Steering:
                 RCC_Settings.Instance.useSteeringWheelForSteering = true;
                 RCC_Settings.instance.useAccelerometerForSteering = false;
                 steeringBTN.GetComponent<Image>().color = new Color(1, 1, 1, 0);
                 accelerationBTN.GetComponent<Image>().color = new Color(1, 1, 1, 1); 
                 rightLeftBTN.GetComponent<Image>().color = new Color(1, 1, 1, 1); 
                 return;
-            case 1:
+            case (int)GameContants.VehicleControls.Accelerometer:
                 RCC_Settings.instance.useAccelerometerForSteering = true;
                 RCC_Settings.Instance.useSteeringWheelForSteering = false;
                 steeringBTN.GetComponent<Image>().color = new Color(1, 1, 1, 1);
@@ -301,7 +301,7 @@ public class MainMenus : MonoBehaviour {
                 rightLeftBTN.GetComponent<Image>().color = new Color(1, 1, 1, 1);
             return;
                 
-            case 2:
+            case (int)GameContants.VehicleControls.TouchSteer:
                 RCC_Settings.instance.useAccelerometerForSteering = false;
                 RCC_Settings.Instance.useSteeringWheelForSteering = false;
                 steeringBTN.GetComponent<Image>().color = new Color(1, 1, 1, 1);
