@@ -18,14 +18,13 @@ public class Loading : MonoBehaviour
         Resources.UnloadUnusedAssets();
     }
 
-    IEnumerator LevelCoroutine(int levelName)
+    IEnumerator LevelCoroutine(int sceneIndex)
     {
 
 
 
-        // GameContants.currentScene is treated as a build index; the name levelName is only the
-        // parameter's.
-        AsyncOperation async = SceneManager.LoadSceneAsync(levelName);
+        // GameContants.currentScene is treated as a build index.
+        AsyncOperation async = SceneManager.LoadSceneAsync(sceneIndex);
         async.allowSceneActivation = true;
 
         while (!async.isDone)

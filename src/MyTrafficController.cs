@@ -13,7 +13,7 @@ public class MyTrafficController : MonoBehaviour {
     private Vector3 trafficDumyPath = new Vector3(0, 0, 0);
     private WaitForSeconds tempDelay = new WaitForSeconds(0.15f);
 
-    Vector3 pathPos;
+    Vector3 trafficEulerAngles;
 
     WaitForSeconds footPathDelay;
     // Use this for initialization
@@ -30,7 +30,7 @@ public class MyTrafficController : MonoBehaviour {
     {
         // The y-rotation is sampled once per pass. Every pedestrian placed in this pass faces the
         // player's heading plus 45 degrees.
-        pathPos = new Vector3(0, currentVehicle.localEulerAngles.y + 45,0);
+        trafficEulerAngles = new Vector3(0, currentVehicle.localEulerAngles.y + 45,0);
         foreach (Transform traffic in transform)
         {
             if (Vector3.Distance(traffic.position, currentVehicle.position) > distanceBWFootPathTrafficAndVehicle)
@@ -60,7 +60,7 @@ public class MyTrafficController : MonoBehaviour {
                 traffic.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = true;
                 traffic.gameObject.SetActive(true);
                 if(traffic.position.y >0)
-                    traffic.localEulerAngles = pathPos;
+                    traffic.localEulerAngles = trafficEulerAngles;
                 // Spreads the placements over frames, 0.15 s apart.
                 yield return tempDelay;
             }

@@ -113,8 +113,8 @@ public class ParkingController : MonoBehaviour
                 for (int i = 0; i < colliders.Length; i++) {
                     Destroy(colliders[i]);
                 }
-                foreach (Transform traffic in transform) {
-                    traffic.gameObject.SetActive(false);
+                foreach (Transform child in transform) {
+                    child.gameObject.SetActive(false);
                 }
                 StartPassengerGoingInSideTheVehicle(other.transform);
             }
@@ -131,7 +131,7 @@ public class ParkingController : MonoBehaviour
             // coroutines run side by side, and each checks its own list.
             if (passengersUp != null && passengersUp.Length > 0 || (passengersDown != null && passengersDown.Length > 0)) {
                 bus.parent.parent.GetComponent<Rigidbody>().isKinematic = true;
-                StartCoroutine(StartPassengerGoingOutSideTheVehicle(controller, bus));
+                StartCoroutine(StartPassengerBoardingTheVehicle(controller, bus));
                 StartCoroutine(StartPassengerGoingOutsideTheVehicle(controller, bus));
             }
             else if (nextParkingLot != null)
@@ -148,10 +148,10 @@ public class ParkingController : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite its name, this one walks passengersUp into the bus. Each is parented to the bus and
+    /// Walks passengersUp into the bus. Each is parented to the bus and
     /// sent along the vehicle's inside path, 0 to 2.5 s apart.
     /// </summary>
-    IEnumerator StartPassengerGoingOutSideTheVehicle(VehicleController vehicle, Transform bus) {
+    IEnumerator StartPassengerBoardingTheVehicle(VehicleController vehicle, Transform bus) {
         yield return new WaitForSeconds(0.0001f);
         if (passengersUp != null && passengersUp.Length > 0)
         {
