@@ -26,8 +26,8 @@ public class LevelLoader : MonoBehaviour
 
         // The loader, not the vehicle, is moved to the level's spawn point, so the vehicle is
         // assumed to be its child. The vehicle takes only the spawn point's rotation.
-        transform.localPosition = new Vector3(vehiclePositions.GetChild(GameContants.currentLevel).localPosition.x, vehiclePositions.GetChild(GameContants.currentLevel).localPosition.y, vehiclePositions.GetChild(GameContants.currentLevel).localPosition.z);
-        currentVehicle[GameContants.currentVehicle].localEulerAngles = new Vector3(vehiclePositions.GetChild(GameContants.currentLevel).localEulerAngles.x, vehiclePositions.GetChild(GameContants.currentLevel).localEulerAngles.y, vehiclePositions.GetChild(GameContants.currentLevel).localEulerAngles.z);
+        transform.localPosition = vehiclePositions.GetChild(GameContants.currentLevel).localPosition;
+        currentVehicle[GameContants.currentVehicle].localEulerAngles = vehiclePositions.GetChild(GameContants.currentLevel).localEulerAngles;
 
     }
     void Start()

@@ -29,7 +29,7 @@ public class MainMenus : MonoBehaviour {
             // UnlockedVehiclesStatus holds. Only entries 1 to 4 come from saved keys such as
             // UNLOCK_VEHICLE1.
             for(int i= 1; i < GameContants.Total_Vehicles; i++){
-                GameContants.UnlockedVehiclesStatus[i] = (PlayerPrefs.GetInt("" + GameContants.PlayPrefNames.UNLOCK_VEHICLE+i, 0) == 0 ? false : true);
+                GameContants.UnlockedVehiclesStatus[i] = PlayerPrefs.GetInt("" + GameContants.PlayPrefNames.UNLOCK_VEHICLE+i, 0) != 0;
             }
             Debug.Log("CL:"+GameContants.UnlockedLevel);
             // A player with no saved coins starts with 1000.
@@ -41,7 +41,7 @@ public class MainMenus : MonoBehaviour {
         // Indexes by level number, so levelNumberSprites and levelSprites need at least as many
         // entries as the highest unlocked level plus one.
         levels.transform.GetChild(0).GetComponent<Image>().sprite = levelNumberSprites[GameContants.currentLevel];
-        levels.transform.GetComponent<Image>().sprite = levelSprites[GameContants.currentLevel];
+        levels.GetComponent<Image>().sprite = levelSprites[GameContants.currentLevel];
         SoundManager.Instance.PlayMusic(0);
         ChangeVehicleControls(GameContants.vehicleControls);
         cointInHandTxt.text = ""+GameContants.coinsInHand;
@@ -113,7 +113,7 @@ public class MainMenus : MonoBehaviour {
             levels.transform.GetChild(1).gameObject.SetActive(true);
         }
         levels.transform.GetChild(0).GetComponent<Image>().sprite = levelNumberSprites[GameContants.currentLevel];
-        levels.transform.GetComponent<Image>().sprite = levelSprites[GameContants.currentLevel];
+        levels.GetComponent<Image>().sprite = levelSprites[GameContants.currentLevel];
     }
 
     public void SelectVehicle()
@@ -130,7 +130,7 @@ public class MainMenus : MonoBehaviour {
             // Prices are kept as strings with thousands separators. For example, "2,500" becomes
             // 2500 after the commas are stripped. Any other non-digit character makes int.Parse
             // throw.
-            int priceOfVehicle = int.Parse((GameContants.vehiclePrices[GameContants.currentVehicle].Replace(",", "")));
+            int priceOfVehicle = int.Parse(GameContants.vehiclePrices[GameContants.currentVehicle].Replace(",", ""));
             if (priceOfVehicle <= GameContants.coinsInHand)
             {
                 GameContants.coinsInHand = GameContants.coinsInHand - priceOfVehicle;

@@ -106,7 +106,7 @@ public class ParkingController : MonoBehaviour
                 isVehicleStayInParking = false;
                 // Turns the vehicle root, two levels above the collider, to face opposite to the
                 // stop. This lines the door up with the passenger paths.
-                other.transform.parent.parent.transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y + 180, transform.eulerAngles.z);
+                other.transform.parent.parent.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y + 180, transform.eulerAngles.z);
                 GetComponent<bl_MiniMapItem>().DestroyItem(true);
                 mHUD.showDoorOpenBTN();
                 BoxCollider[] colliders = GetComponents<BoxCollider>();
