@@ -11,12 +11,12 @@ using Xunit;
 // The game keeps its state in statics and one scene, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job of ../shared/jobs.md, driven through the host example's scenes.</summary>
-public class JobTests : IDisposable
+/// <summary>One test for each thing the game offers a player, driven through the host example's scenes.</summary>
+public class GameTests : IDisposable
 {
     readonly string prefs = Path.GetTempFileName();
 
-    public JobTests() => Host.Boot(prefs);
+    public GameTests() => Host.Boot(prefs);
     public void Dispose() => File.Delete(prefs);
 
     static string Do(params string[] commands)
