@@ -263,8 +263,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1, pitch = 1;
-        public bool mute, isPlaying;
-        public void Play() => isPlaying = true;
+        public bool mute;
+        public void Play() { }
     }
 
     public class Light : Behaviour { }
@@ -273,9 +273,8 @@ namespace UnityEngine
     {
         public RuntimeAnimatorController runtimeAnimatorController;
         public Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        public List<string> triggers = new List<string>();
         public void SetBool(string name, bool value) => bools[name] = value;
-        public void SetTrigger(string name) => triggers.Add(name);
+        public void SetTrigger(string name) { }
     }
 
     public class Collider : Behaviour { }
